@@ -339,7 +339,7 @@ namespace Fireworks
 						{
 							Function.Call("TRIGGER_PTFX", "muz_shotgun", fwslist[i].Position.X, fwslist[i].Position.Y, fwslist[i].Position.Z, 0.0d, 0.0d, 0.0d, 31.0d);
 
-							explsound = new WaveFileReader("scripts\\Explosion.wav");
+							explsound = new WaveFileReader("scripts/Explosion.wav");
 							wave = new WaveChannel32(explsound);
 							direct = new DirectSoundOut();
 							wave.Volume -= Player.Character.Position.DistanceTo(fwslist[i].Position) * 0.010f;
