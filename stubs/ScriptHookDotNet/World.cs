@@ -170,7 +170,7 @@ namespace GTA
 		}
 	}
 
-	public class DecisionMaker : IDisposable
+	public class DecisionMaker
 	{
 		public enum CombatTemplate
 		{
