@@ -16,7 +16,7 @@ namespace Fireworks.Tests
 	{
 		private Ped player;
 
-		private Firework1 firework1 = null;
+		private Firework1 firework1;
 
 		private Script[] scripts;
 
