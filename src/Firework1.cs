@@ -342,7 +342,7 @@ namespace Fireworks
 							explsound = new WaveFileReader("scripts/Explosion.wav");
 							wave = new WaveChannel32(explsound);
 							direct = new DirectSoundOut();
-							wave.Volume -= Player.Character.Position.DistanceTo(fwslist[i].Position) * 0.010f;
+							wave.Volume = Math.Max(0.0f, wave.Volume - Player.Character.Position.DistanceTo(fwslist[i].Position) * 0.010f);
 							direct.Init(wave);
 							direct.Play();
 

@@ -164,7 +164,7 @@ namespace Fireworks.Tests
 		}
 
 		[Fact]
-		public void ExplosionSoundIsLowerFurtherFromThePlayerAndClosedOnceStopped()
+		public void ExplosionSoundFadesToSilenceFurtherFromThePlayerAndIsClosedOnceStopped()
 		{
 			Shoot(player);
 			Run(10);
@@ -177,6 +177,13 @@ namespace Fireworks.Tests
 			Assert.Empty(Firework1.soundslist);
 			Assert.Empty(Firework1.explsoundlist);
 			Assert.Empty(Firework1.wavelist);
+
+			player.Position = new Vector3(0.0f, 0.0f, 0.0f);
+			Shoot(player);
+			Run(10);
+			player.Position = new Vector3(0.0f, 1.0f, 301.0f);
+			Run(2510);
+			Assert.Equal(0.0f, firework1.wave.Volume);
 		}
 
 		[Fact]
