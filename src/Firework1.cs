@@ -151,9 +151,7 @@ namespace Fireworks
 
 									pedlist.Add(array[i]);
 
-									int b = 0;
-
-									intlist.Add(b);
+									intlist.Add(0);
 								}
 							}
 						break;
@@ -177,9 +175,7 @@ namespace Fireworks
 
 									pedlist.Add(array[i]);
 
-									int b = 0;
-
-									intlist.Add(b);
+									intlist.Add(0);
 								}
 							}
 						break;
@@ -203,9 +199,7 @@ namespace Fireworks
 
 									pedlist.Add(array[i]);
 
-									int b = 0;
-
-									intlist.Add(b);
+									intlist.Add(0);
 								}
 							}
 						break;
@@ -229,9 +223,7 @@ namespace Fireworks
 
 									pedlist.Add(array[i]);
 
-									int b = 0;
-
-									intlist.Add(b);
+									intlist.Add(0);
 								}
 							}
 						break;
@@ -386,8 +378,6 @@ namespace Fireworks
 
 								Function.Call("SET_OBJECT_RECORDS_COLLISIONS", FWSexpl, 1);
 
-								bool fwexpl = false;
-
 								int trail = Function.Call<int>("START_PTFX_ON_OBJ", "break_sparks", FWSexpl, 0.0d, 0.0d, 0.0d, 0.0d, 0.0d, 0.0d, 2.0d);
 
 								traillist.Add(trail);
@@ -417,7 +407,7 @@ namespace Fireworks
 								t.Start();
 								timer2list.Add(t);
 								fwsexpllist.Add(FWSexpl);
-								fwsexplonlist.Add(fwexpl);
+								fwsexplonlist.Add(false);
 
 								float radius = random.Next(100, 134);
 
