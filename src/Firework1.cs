@@ -20,7 +20,7 @@ namespace Fireworks
 
 		public static List< GTA.Ped > pedlist;
 
-		public static List< int > intlist;
+		public static List< int > statelist;
 
 		public static List< int > colorlist;
 
@@ -75,8 +75,8 @@ namespace Fireworks
 			if(pedlist == null)
 				pedlist = new List< GTA.Ped >();
 
-			if(intlist == null)
-				intlist = new List< int >();
+			if(statelist == null)
+				statelist = new List< int >();
 
 			if(colorlist == null)
 				colorlist = new List< int >();
@@ -151,7 +151,7 @@ namespace Fireworks
 
 									pedlist.Add(array[i]);
 
-									intlist.Add(0);
+									statelist.Add(0);
 								}
 							}
 						break;
@@ -175,7 +175,7 @@ namespace Fireworks
 
 									pedlist.Add(array[i]);
 
-									intlist.Add(0);
+									statelist.Add(0);
 								}
 							}
 						break;
@@ -199,7 +199,7 @@ namespace Fireworks
 
 									pedlist.Add(array[i]);
 
-									intlist.Add(0);
+									statelist.Add(0);
 								}
 							}
 						break;
@@ -223,7 +223,7 @@ namespace Fireworks
 
 									pedlist.Add(array[i]);
 
-									intlist.Add(0);
+									statelist.Add(0);
 								}
 							}
 						break;
@@ -231,7 +231,7 @@ namespace Fireworks
 				}
 			}
 
-			if(colorlist != null && colorlist.Count != 0 && intlist != null && intlist.Count != 0 && fwslist != null && timerlist != null && fwslist.Count != 0 && timerlist.Count != 0 && pedlist != null && pedlist.Count != 0)
+			if(colorlist != null && colorlist.Count != 0 && statelist != null && statelist.Count != 0 && fwslist != null && timerlist != null && fwslist.Count != 0 && timerlist.Count != 0 && pedlist != null && pedlist.Count != 0)
 			{
 				for(int i = 0; i < fwslist.Count; i++)
 				{
@@ -269,7 +269,7 @@ namespace Fireworks
 						Function.Call("DRAW_LIGHT_WITH_RANGE", fwslist[i].Position.X, fwslist[i].Position.Y, fwslist[i].Position.Z, 136, 255, 243, 5.0f, 50.0f);
 					}
 
-					if(Exists(fwslist[i]) && timerlist[i].isRunning && timerlist[i].ElapsedTime > 50 && intlist[i] == 0)
+					if(Exists(fwslist[i]) && timerlist[i].isRunning && timerlist[i].ElapsedTime > 50 && statelist[i] == 0)
 					{
 						if(Exists(pedlist[i]) && pedlist[i] != Player.Character)
 							fwslist[i].ApplyForce((pedlist[i].GetOffsetPosition(new GTA.Vector3(0, 10, 90)) - fwslist[i].Position) * random.Next(220, 450), fwslist[i].Direction);
@@ -277,7 +277,7 @@ namespace Fireworks
 						if(Exists(pedlist[i]) && pedlist[i] == Player.Character)
 							fwslist[i].ApplyForce(Game.CurrentCamera.Direction * random.Next(220, 450), fwslist[i].Direction);
 
-						intlist[i] = 1;
+						statelist[i] = 1;
 					}
 
 					if(Exists(fwslist[i]) && timerlist[i].isRunning && timerlist[i].ElapsedTime > 100 && timerlist[i].ElapsedTime < 300)
@@ -325,7 +325,7 @@ namespace Fireworks
 							Function.Call("TRIGGER_PTFX_ON_OBJ", "imp_bullet_metal", fwslist[i], 0.0d, 0.0d, 0.0d, 0.0d, 0.0d, 0.0d, 3.0d);
 					}
 
-					if(Exists(fwslist[i]) && intlist[i] == 1)
+					if(Exists(fwslist[i]) && statelist[i] == 1)
 					{
 						if(Function.Call<bool>("HAS_OBJECT_COLLIDED_WITH_ANYTHING", fwslist[i]) || timerlist[i].ElapsedTime > 2500)
 						{
@@ -342,11 +342,11 @@ namespace Fireworks
 							explsoundlist.Add(explsound);
 							wavelist.Add(wave);
 
-							intlist[i] = timerlist[i].ElapsedTime;
+							statelist[i] = timerlist[i].ElapsedTime;
 						}
 					}
 
-					if(Exists(fwslist[i]) && timerlist[i].ElapsedTime - intlist[i] > 50 && intlist[i] > 1)
+					if(Exists(fwslist[i]) && timerlist[i].ElapsedTime - statelist[i] > 50 && statelist[i] > 1)
 					{
 						Vector3 b = fwslist[i].Position;
 
@@ -360,7 +360,7 @@ namespace Fireworks
 						fwslist.Remove(fwslist[i]);
 						timerlist.Remove(timerlist[i]);
 						pedlist.RemoveAt(i);
-						intlist.RemoveAt(i);
+						statelist.RemoveAt(i);
 
 						int x = random.Next(30, 60);
 
