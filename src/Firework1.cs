@@ -117,13 +117,13 @@ namespace Fireworks
 			if(Exists(Player.Character) && Player.Character.Weapons.Current != GTA.Weapon.Handgun_DesertEagle)
 				Player.Character.Weapons.DesertEagle.Ammo = 1500;
 
-			Ped[] array = World.GetAllPeds();
+			Ped[] peds = World.GetAllPeds();
 
-			for(int i = 0; i < array.Length; i++)
+			for(int i = 0; i < peds.Length; i++)
 			{
-				if(array[i].Weapons.Current == GTA.Weapon.Handgun_DesertEagle && array[i].isShooting)
+				if(peds[i].Weapons.Current == GTA.Weapon.Handgun_DesertEagle && peds[i].isShooting)
 				{
-					Vector3 position = array[i].GetOffsetPosition(new Vector3(0.0f, 1.0f, 1.0f));
+					Vector3 position = peds[i].GetOffsetPosition(new Vector3(0.0f, 1.0f, 1.0f));
 
 					FWS = World.CreateObject("amb_chocbar", position);
 
@@ -149,7 +149,7 @@ namespace Fireworks
 
 									colorlist.Add(color);
 
-									pedlist.Add(array[i]);
+									pedlist.Add(peds[i]);
 
 									statelist.Add(0);
 								}
@@ -173,7 +173,7 @@ namespace Fireworks
 
 									colorlist.Add(color);
 
-									pedlist.Add(array[i]);
+									pedlist.Add(peds[i]);
 
 									statelist.Add(0);
 								}
@@ -197,7 +197,7 @@ namespace Fireworks
 
 									colorlist.Add(color);
 
-									pedlist.Add(array[i]);
+									pedlist.Add(peds[i]);
 
 									statelist.Add(0);
 								}
@@ -221,7 +221,7 @@ namespace Fireworks
 
 									colorlist.Add(color);
 
-									pedlist.Add(array[i]);
+									pedlist.Add(peds[i]);
 
 									statelist.Add(0);
 								}
@@ -348,11 +348,11 @@ namespace Fireworks
 
 					if(Exists(fwslist[i]) && timerlist[i].ElapsedTime - statelist[i] > 50 && statelist[i] > 1)
 					{
-						Vector3 b = fwslist[i].Position;
+						Vector3 below = fwslist[i].Position;
 
-						b.Z += -150.0f;
+						below.Z += -150.0f;
 
-						Vector3 c = fwslist[i].Position;
+						Vector3 burst = fwslist[i].Position;
 
 						fwslist[i].NoLongerNeeded();
 						timerlist[i].Stop();
@@ -362,18 +362,18 @@ namespace Fireworks
 						pedlist.RemoveAt(i);
 						statelist.RemoveAt(i);
 
-						int x = random.Next(30, 60);
+						int stars = random.Next(30, 60);
 
-						for(int j = 0; j < x; j++)
+						for(int j = 0; j < stars; j++)
 						{
-							FWSexpl = World.CreateObject("amb_chocbar", b);
+							FWSexpl = World.CreateObject("amb_chocbar", below);
 
 							Timer t = new Timer();
 
 							if(Exists(FWSexpl))
 							{
 								FWSexpl.Collision = false;
-								FWSexpl.Position = c;
+								FWSexpl.Position = burst;
 								FWSexpl.Visible = false;
 
 								Function.Call("SET_OBJECT_RECORDS_COLLISIONS", FWSexpl, 1);
