@@ -61,10 +61,10 @@ namespace Fireworks
 		public Firework1()
 		{
 			this.Interval = 0;
-			base.Tick += new EventHandler(First);
+			base.Tick += new EventHandler(OnTick);
 		}
 
-		private void First(object sender, EventArgs e)
+		private void OnTick(object sender, EventArgs e)
 		{
 			if(fwslist == null)
 				fwslist = new List< GTA.Object >();

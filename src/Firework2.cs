@@ -19,9 +19,9 @@ namespace Fireworks
         public Firework2()
         {
             this.Interval = 1000;
-            this.Tick += new EventHandler(this.First2);
+            this.Tick += new EventHandler(this.OnTick);
         }
-        private void First2(object sender, EventArgs e)
+        private void OnTick(object sender, EventArgs e)
         {
             if (timerlist== null ) timerlist = new List<Timer>();
             if (pedlist == null ) pedlist = new List<Ped>();
